@@ -37,8 +37,8 @@ namespace EvvaLix.ASPMenu
 		
 		public void Traverse()
 		{
-			// SKIP COMMENTS
-			if(_reader.NodeType == XmlNodeType.Comment)
+			// SKIP COMMENTS AND THE XML DECLARATION
+			if(_reader.NodeType == XmlNodeType.Comment || _reader.NodeType == XmlNodeType.XmlDeclaration)
 			{
 				Read();
 				Traverse();
@@ -68,24 +68,24 @@ namespace EvvaLix.ASPMenu
 				if(_reader.NodeType == XmlNodeType.Whitespace)
 				{
 					Read();
-					if(_reader.NodeType == XmlNodeType.EndElement)
+				}
+				if(_reader.NodeType == XmlNodeType.EndElement)
+				{
+					if(_menuStack.Count > 0)
 					{
-						if(_menuStack.Count > 0)
-						{
-							_menuStack.Pop();
-						}
-
-						if(_reader.Name == "MenuGroup")
-						{
-							_arrGroup.Remove(_menuGroup);
-							if(_arrGroup.Count > 0)
-							{
-								_menuGroup = (MenuGroup)_arrGroup[_arrGroup.Count - 1];
-							}
-						}
-						Read();
-						Traverse();
+						_menuStack.Pop();
 					}
+
+					if(_reader.Name == "MenuGroup")
+					{
+						_arrGroup.Remove(_menuGroup);
+						if(_arrGroup.Count > 0)
+						{
+							_menuGroup = (MenuGroup)_arrGroup[_arrGroup.Count - 1];
+						}
+					}
+					Read();
+					Traverse();
 				}
 			}
 			

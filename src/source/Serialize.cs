@@ -110,15 +110,15 @@ namespace EvvaLix.ASPMenu
                 _currGroup.TextIndent = val;
             }
             // ScrollHeight - 21-1000
-            if (properties["scrollheight"]!=null) 
+            if (properties["visibleheight"]!=null) 
             {
-                m_control.InvalidAttribute = "scrollheight";
-                int val = Convert.ToInt32(properties["scrollheight"]);
+                m_control.InvalidAttribute = "visibleheight";
+                int val = Convert.ToInt32(properties["visibleheight"]);
                 if (val>1000||val <= 20) {
                     throw new Exception("Value must be between 21 - 1000.");
                 }
 
-                _currGroup.ScrollHeight = Convert.ToInt32(properties["scrollheight"]);            
+                _currGroup.ScrollHeight = Convert.ToInt32(properties["visibleheight"]);            
             }
             // ExpandEffect should be an iterative over the Effects enum
             if (properties["expandeffect"]!=null) 
@@ -301,15 +301,15 @@ namespace EvvaLix.ASPMenu
                 m_control.TextIndent=val;
             }
             
-            if (properties["visibleheight"]!=null) 
+            if (properties["menuitemheight"]!=null) 
             {
-                m_control.InvalidAttribute = "VisibleHeight";
-                int val = Convert.ToInt32(properties["visibleheight"].ToString());
+                m_control.InvalidAttribute = "menuitemheight";
+                int val = Convert.ToInt32(properties["menuitemheight"].ToString());
                 if (val>500||val <= 0) {
                     throw new Exception("Value must be between 1 - 500.");
                 }
 
-                m_control.VisibleHeight = val;
+                m_control.MenuItemHeight = val;
             }
 
             // Menuitemwidth    // 1 - 500             
