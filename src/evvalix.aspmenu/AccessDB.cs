@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Collections;
+using System.Collections.Specialized;
 using System.Data.OleDb;
 using System.Resources;
 
@@ -98,7 +99,7 @@ namespace EvvaLix.ASPMenu
 		private OleDbCommand comm;
 		private OleDbDataReader dr;
 		private Hashtable mGroupList;
-		private Hashtable mItemList;
+		private OrderedDictionary mItemList;
 		private ASPMenu aspMenu;
 		private MenuGroup mGroup;
 		private MenuItem mEye;
@@ -110,7 +111,7 @@ namespace EvvaLix.ASPMenu
 		public MenuDataLoader(ASPMenu Control)
 		{
 			aspMenu = Control;
-			mItemList = new Hashtable();
+			mItemList = new OrderedDictionary();
 			aChecker = new AttributeValidator();
 		}
 
@@ -202,7 +203,7 @@ namespace EvvaLix.ASPMenu
 					if(dr.GetValue((int)AspMenuColumn.orientation).ToString() != String.Empty)
 						aspMenueAtributes.Add("orientation",dr.GetValue((int)AspMenuColumn.orientation));
 					if(dr.GetValue((int)AspMenuColumn.visibleheight).ToString() != String.Empty)
-						aspMenueAtributes.Add("scrollheight",dr.GetValue((int)AspMenuColumn.visibleheight));
+						aspMenueAtributes.Add("visibleheight",dr.GetValue((int)AspMenuColumn.visibleheight));
 					if(dr.GetValue((int)AspMenuColumn.enableaccesscontrollist).ToString() != String.Empty)
 						aspMenueAtributes.Add("enableaccesscontrollist",dr.GetValue((int)AspMenuColumn.enableaccesscontrollist));
 					if(dr.GetValue((int)AspMenuColumn.nestedarrowimage).ToString() != String.Empty)
@@ -286,7 +287,7 @@ namespace EvvaLix.ASPMenu
 					if(dr.GetValue((int)MenuGroupColumn.width).ToString() != String.Empty)
 						aMenuGroupAtributes.Add("width",dr.GetValue((int)MenuGroupColumn.width));
 					if(dr.GetValue((int)MenuGroupColumn.visibleheight).ToString() != String.Empty)
-						aMenuGroupAtributes.Add("scrollheight",dr.GetValue((int)MenuGroupColumn.visibleheight));
+						aMenuGroupAtributes.Add("visibleheight",dr.GetValue((int)MenuGroupColumn.visibleheight));
 					if(dr.GetValue((int)MenuGroupColumn.userlist).ToString() != String.Empty)
 						aMenuGroupAtributes.Add("userlist",dr.GetValue((int)MenuGroupColumn.userlist));
 					if(dr.GetValue((int)MenuGroupColumn.menuitem).ToString() != String.Empty)
