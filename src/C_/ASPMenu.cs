@@ -372,14 +372,14 @@ namespace EvvaLix.ASPMenu{
 
 			int i = 0;
 
-			RootGroup.Visible = SecurityCheck(RootGroup);
+			RootGroup.Visible = RootGroup.Visible && SecurityCheck(RootGroup);
 			
 			if(RootGroup.Visible == true)
 			{
 				// Cycle through the MenuItems in the RootGroup
 				foreach(MenuItem mi in RootGroup.Items)
 				{
-					mi.Visible = SecurityCheck(mi);
+					mi.Visible = mi.Visible && SecurityCheck(mi);
 					if(mi.Visible == true)
 					{
 						// set the item's id
@@ -426,12 +426,12 @@ namespace EvvaLix.ASPMenu{
 			
 			// Child Items 
 			int i = 0;
-			MenuContainer.Visible = SecurityCheck(MenuContainer);
+			MenuContainer.Visible = MenuContainer.Visible && SecurityCheck(MenuContainer);
 			if(MenuContainer.Visible == true)
 			{
 				foreach(MenuItem mi in MenuContainer.Items)
 				{
-					mi.Visible = SecurityCheck(mi);
+					mi.Visible = mi.Visible && SecurityCheck(mi);
 					if(mi.Visible == true)
 					{
 						// set the item's id
