@@ -36,7 +36,7 @@ namespace System.Data.OleDb
 				throw new InvalidOperationException("Could not find file '" + file + "'.");
 			}
 			Close();
-			Sqlite = new SqliteConnection("Data Source=" + file + ";FailIfMissing=True");
+			Sqlite = new SqliteConnection("Data Source=" + file);
 			Sqlite.Open();
 		}
 
