@@ -25,7 +25,7 @@ namespace EvvaLix.ASPMenu.Tests
 			Assert.Contains("__doPostBack(&#39;Menu1&#39;,&#39;Menu1_0001_00;Widgets;w1&#39;)", page);
 			string viewState = Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
 
-			string html = site.Menu("click.aspx", Site.IE6, "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) +
+			string html = site.Menu("click.aspx", "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) +
 				"&__EVENTTARGET=Menu1&__EVENTARGUMENT=" + HttpUtility.UrlEncode("Menu1_0001_00;Widgets;w1") + "&Menu1%3Axmlfile=postback.xml");
 
 			Assert.Contains("[Menu1_0001_00|Widgets|w1]", html);

@@ -34,11 +34,9 @@ namespace EvvaLix.ASPMenu.Tests
 		/// <summary>
 		/// Writes a file of the site
 		/// </summary>
-		public string Write(string name, string text)
+		public void Write(string name, string text)
 		{
-			string path = Path.Combine(Folder, name);
-			File.WriteAllText(path, text);
-			return path;
+			File.WriteAllText(Path.Combine(Folder, name), text);
 		}
 
 		/// <summary>
@@ -53,21 +51,21 @@ namespace EvvaLix.ASPMenu.Tests
 		}
 
 		/// <summary>
-		/// Requests a page, with a form body for a POST
+		/// Requests a page as IE 6, with a form body for a POST
 		/// </summary>
-		public string Request(string page, string userAgent = IE6, string form = null)
+		public string Request(string page, string form = null)
 		{
-			return host.Process(page, userAgent, form);
+			return host.Process(page, form);
 		}
 
 		/// <summary>
 		/// Requests a page again while the trial notice comes back in place of the menu
 		/// </summary>
-		public string Menu(string page, string userAgent = IE6, string form = null)
+		public string Menu(string page, string form = null)
 		{
 			for (int i = 0; i < 30; i++)
 			{
-				string html = Request(page, userAgent, form);
+				string html = Request(page, form);
 				if (!html.Contains(TrialNotice))
 				{
 					return html;
@@ -110,11 +108,11 @@ namespace EvvaLix.ASPMenu.Tests
 	/// </summary>
 	public class Host : MarshalByRefObject
 	{
-		public string Process(string page, string userAgent, string form)
+		public string Process(string page, string form)
 		{
 			StringWriter output = new StringWriter();
 			string[] pageAndQuery = page.Split('?');
-			HttpRuntime.ProcessRequest(new Request(pageAndQuery[0], pageAndQuery.Length > 1 ? pageAndQuery[1] : null, userAgent, form, output));
+			HttpRuntime.ProcessRequest(new Request(pageAndQuery[0], pageAndQuery.Length > 1 ? pageAndQuery[1] : null, form, output));
 			return output.ToString();
 		}
 
@@ -125,16 +123,14 @@ namespace EvvaLix.ASPMenu.Tests
 	}
 
 	/// <summary>
-	/// A GET, or a POST of a url-encoded form, from a browser with the given agent string
+	/// A GET, or a POST of a url-encoded form, from Internet Explorer 6
 	/// </summary>
 	public class Request : SimpleWorkerRequest
 	{
-		private readonly string userAgent;
 		private readonly byte[] body;
 
-		public Request(string page, string query, string userAgent, string form, TextWriter output) : base(page, query, output)
+		public Request(string page, string query, string form, TextWriter output) : base(page, query, output)
 		{
-			this.userAgent = userAgent;
 			body = form == null ? null : Encoding.UTF8.GetBytes(form);
 		}
 
@@ -148,7 +144,7 @@ namespace EvvaLix.ASPMenu.Tests
 			switch (index)
 			{
 				case HeaderUserAgent:
-					return userAgent;
+					return Site.IE6;
 				case HeaderContentType:
 					return body == null ? null : "application/x-www-form-urlencoded";
 				case HeaderContentLength:
