@@ -617,6 +617,8 @@ namespace EvvaLix.ASPMenu{
 			if((postCollection[ ((Control)this).UniqueID + ":" + "xmlfile"] != null) )
 			{
 				
+				// Only the file name that was rendered into the hidden field is taken back
+				Page.ClientScript.ValidateEvent(((Control)this).UniqueID + ":" + "xmlfile", postCollection[((Control)this).UniqueID + ":" + "xmlfile"]);
 				xmlfileValue = postCollection[((Control)this).UniqueID + ":" + "xmlfile"];
 				
 				if(Page.IsPostBack)
@@ -1655,7 +1657,9 @@ namespace EvvaLix.ASPMenu{
 					htw.AddAttribute(HtmlTextWriterAttribute.Name, this.UniqueID + ":" + "xmlfile");
 					htw.AddAttribute(HtmlTextWriterAttribute.Value, XmlFile);
 					htw.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+					Page.ClientScript.RegisterForEventValidation(this.UniqueID + ":" + "xmlfile", XmlFile);
 					htw.RenderBeginTag(HtmlTextWriterTag.Input);
+					htw.RenderEndTag();
 					// Render the menu dynamically, at run-time
 					RenderAllMenusWithstringbuilder(RootGroup);
 					htw.Write(htmlOutput);

@@ -164,7 +164,7 @@ namespace EvvaLix.ASPMenu
 
 			while(dr.Read()) //This will read only one row
 			{
-				if (!aspMenueAtributes.ContainsKey("ASPMenu")) //PrimaryKey = AspMenu
+				if (!aspMenueAtributes.ContainsKey("aspmenu")) //PrimaryKey = AspMenu
 				{
 					if(dr.GetValue((int)AspMenuColumn.AspMenu).ToString() != String.Empty)
 						aspMenueAtributes.Add("aspmenu",dr.GetValue((int)AspMenuColumn.AspMenu));
@@ -272,7 +272,7 @@ namespace EvvaLix.ASPMenu
 			{
 				Hashtable aMenuGroupAtributes = new Hashtable();
 								
-				if (!aMenuGroupAtributes.ContainsKey("menugroup")) //PrimaryKey = menugroup
+				if (!mGroupList.ContainsKey(dr.GetValue((int)MenuGroupColumn.menugroup).ToString())) //PrimaryKey = menugroup
 				{	
 					if(dr.GetValue((int)MenuGroupColumn.menugroup).ToString() != String.Empty)
 						aMenuGroupAtributes.Add("menugroup",dr.GetValue((int)MenuGroupColumn.menugroup));
@@ -303,7 +303,7 @@ namespace EvvaLix.ASPMenu
 				//Check for valid MenuItem Reference
 				if(mGroupList.Count != 0)
 				{
-					if(aMenuGroupAtributes["menuitem"].ToString() == String.Empty)
+					if(!aMenuGroupAtributes.ContainsKey("menuitem"))
 						throw new Exception("MenuGroup has no associated MenuItem");
 				}
 				else // Only the first row is added to the mGroups or Rootgroup 
@@ -359,7 +359,7 @@ namespace EvvaLix.ASPMenu
 			{
 				Hashtable aMenuItemAtributes = new Hashtable();
 
-				if (!aMenuItemAtributes.ContainsKey("MenuItem")) //PrimaryKey = MenuItem
+				if (!mItemList.Contains(dr.GetValue((int)MenuItemColumn.menuItem).ToString())) //PrimaryKey = MenuItem
 				{
 					if(dr.GetValue((int)MenuItemColumn.target).ToString() != String.Empty)
 						aMenuItemAtributes.Add("target",dr.GetValue((int)MenuItemColumn.target));
@@ -390,9 +390,13 @@ namespace EvvaLix.ASPMenu
 					if(dr.GetValue((int)MenuItemColumn.menuGroup).ToString() != String.Empty)
 						aMenuItemAtributes.Add("menugroup",dr.GetValue((int)MenuItemColumn.menuGroup));
 				}
+				else
+				{
+					throw new Exception("MenuItem has to be a unique Value {Primary Key}");
+				}
 				//Check if MenuItem has no corrisponding MenuGroup
 				//This is CRITICAL ERROR. Exit Methods 
-				if(aMenuItemAtributes["menugroup"].ToString() == String.Empty)
+				if(!aMenuItemAtributes.ContainsKey("menugroup"))
 				{
 					throw new Exception("MenuItem must be associated with a MenuGroup");
 				}
@@ -423,7 +427,8 @@ namespace EvvaLix.ASPMenu
 			//Close connection and data reader
 			if(conn != null)
 			{
-				dr.Close();
+				if(dr != null)
+					dr.Close();
 				conn.Close();
 			}
 		}

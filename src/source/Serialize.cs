@@ -12,7 +12,8 @@ namespace EvvaLix.ASPMenu
         const int OrientationCount = 3;
         const int TargetCount = 4;
         const int TextAlignCount = 4;
-        private ASPMenu m_control;
+        [ThreadStatic]
+        private static ASPMenu m_control;
         private static AttributeApplier s_instance;
 
         private AttributeApplier() 

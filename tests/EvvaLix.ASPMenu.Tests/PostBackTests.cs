@@ -23,14 +23,18 @@ namespace EvvaLix.ASPMenu.Tests
 				"void Menu1_Click(object sender, EvvaLix.ASPMenu.ASPMenuEventArgs e) { Response.Write(\"[\" + e.ClickedItemID + \"|\" + e.ClickedItemCaption + \"|\" + e.CustomID + \"]\"); }");
 			string page = site.Menu("click.aspx");
 			Assert.Contains("__doPostBack(&#39;Menu1&#39;,&#39;Menu1_0001_00;Widgets;w1&#39;)", page);
-			string viewState = Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+			string form = "__VIEWSTATE=" + HttpUtility.UrlEncode(Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value) +
+				"&__EVENTVALIDATION=" + HttpUtility.UrlEncode(Regex.Match(page, "id=\"__EVENTVALIDATION\" value=\"([^\"]*)\"").Groups[1].Value) +
+				"&__EVENTTARGET=Menu1&__EVENTARGUMENT=" + HttpUtility.UrlEncode("Menu1_0001_00;Widgets;w1") + "&Menu1%3Axmlfile=";
+			site.Write("payroll.xml", "<ASPMenu><MenuGroup><MenuItem caption=\"Payroll\"/></MenuGroup></ASPMenu>");
 
-			string html = site.Menu("click.aspx", "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) +
-				"&__EVENTTARGET=Menu1&__EVENTARGUMENT=" + HttpUtility.UrlEncode("Menu1_0001_00;Widgets;w1") + "&Menu1%3Axmlfile=postback.xml");
+			string html = site.Menu("click.aspx", form + "postback.xml");
+			string otherFile = site.Menu("click.aspx", form + "payroll.xml");
 
 			Assert.Contains("[Menu1_0001_00|Widgets|w1]", html);
 			Assert.Contains("<table id=\"Menu1_0001_00\" class=\"MenuHighlightedItem\"", html);
 			Assert.Contains("<table id=\"Menu1_00_00\" class=\"MenuItem\"", html);
+			Assert.DoesNotContain("Payroll", otherFile);
 		}
 
 		[Fact]

@@ -16,16 +16,19 @@ namespace EvvaLix.ASPMenu.Tests
 		[Fact]
 		public void XmlMenuRendersItsGroupsWithTheScriptAndTheStartupCall()
 		{
-			site.Write("xml.xml", "<ASPMenu><MenuGroup><MenuItem caption=\"Home\" href=\"home.aspx\"/><MenuItem caption=\"Products\">" +
-				"<MenuGroup><MenuItem caption=\"Widgets\"/><MenuItem caption=\"Gadgets\"/></MenuGroup></MenuItem></MenuGroup></ASPMenu>");
+			site.Write("xml.xml", "<ASPMenu><MenuGroup><MenuItem caption=\"Home\" href=\"faq.aspx?q=what's+new\" statusbartip=\"Today's news\"/><MenuItem caption=\"Products\">" +
+				"<MenuGroup><MenuItem caption=\"Widgets &amp; &lt;Gizmos&gt;\"/><MenuItem caption=\"Gadgets\"/></MenuGroup></MenuItem></MenuGroup></ASPMenu>");
 			site.WritePage("xml.aspx", "XmlFile=\"xml.xml\"");
 
 			string html = site.Menu("xml.aspx");
 
 			Assert.Equal(new[] { "Home", "Products" }, Site.Captions(html, "Menu1_00"));
-			Assert.Equal(new[] { "Widgets", "Gadgets" }, Site.Captions(html, "Menu1_0001"));
+			Assert.Equal(new[] { "Widgets &amp; &lt;Gizmos&gt;", "Gadgets" }, Site.Captions(html, "Menu1_0001"));
+			Assert.Contains("&#39;Today\\u0027s news&#39;", html);
+			Assert.Contains("openLink( &#39;faq.aspx?q=what\\u0027s+new&#39;", html);
 			Assert.Contains("function displayRootMouseOver(", html);
 			Assert.Contains("setupSpan('Menu1')", html);
+			Assert.Contains("</div></span>", html);
 		}
 
 		[Fact]

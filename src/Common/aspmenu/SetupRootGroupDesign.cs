@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Web;
 using System.Web.UI;
 
 namespace EvvaLix.ASPMenu
@@ -110,7 +111,7 @@ namespace EvvaLix.ASPMenu
 									Convert.ToInt32(control.Orientation), 
 									control.ExpandDelayTime,  
 									itemOverCss, 
-									menuItem.StatusBarTip,
+									HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip),
 									control.OffsetX,
 									control.OffsetY
 				};	
@@ -126,7 +127,7 @@ namespace EvvaLix.ASPMenu
 									Convert.ToInt32(control.Orientation), 
 									control.ExpandDelayTime,  
 									itemOverCss, 
-									menuItem.StatusBarTip,
+									HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip),
 									control.OffsetX,
 									control.OffsetY
 								};
@@ -141,7 +142,7 @@ namespace EvvaLix.ASPMenu
 					Convert.ToInt32(control.Orientation), 
 					control.ExpandDelayTime, 
 					menuItem.ItemOverCss, 
-					menuItem.StatusBarTip,
+					HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip),
 					control.OffsetX,
 					control.OffsetY
 					)
@@ -155,7 +156,7 @@ namespace EvvaLix.ASPMenu
 			}
 			else if (menuItem.Href != string.Empty && menuItem.Href != null)
 			{
-				writer.AddAttribute("onclick", @"openLink( '" + menuItem.Href +"', '" + menuItem.Target.ToString() + "')");
+				writer.AddAttribute("onclick", @"openLink( '" + HttpUtility.JavaScriptStringEncode(menuItem.Href) +"', '" + menuItem.Target.ToString() + "')");
 			}
 			
 			itemOverCss = (isHighlighted) ? control.HighlightedItemCss : menuItem.ItemCss;
@@ -209,7 +210,7 @@ namespace EvvaLix.ASPMenu
 			writer.AddAttribute(HtmlTextWriterAttribute.Align, mu.TextAlignment.ToString().ToLower());					
 			writer.AddAttribute(HtmlTextWriterAttribute.Valign, "middle");
 			writer.RenderBeginTag(HtmlTextWriterTag.Td);							
-			writer.Write(mu.Caption);									 
+			writer.WriteEncodedText(mu.Caption);									 
 			writer.RenderEndTag();			
 		}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Web.UI;
 
@@ -150,7 +151,7 @@ namespace EvvaLix.ASPMenu
 		private string SetupMenuEffects(MenuGroup currentGroup)
 		{
 			string filterValue = "progid:DXImageTransform.Microsoft.";
-			float duration = (float) currentGroup.EffectDuration/100;
+			string duration = ((float) currentGroup.EffectDuration/100).ToString(CultureInfo.InvariantCulture);
 			Effects effect = currentGroup.ExpandEffect;
 			
 			switch (effect)
@@ -165,7 +166,7 @@ namespace EvvaLix.ASPMenu
 					filterValue += "Fade(duration=" + duration + ")";					
 					break;
 				case Effects.Checkerboard:					
-					filterValue += "CheckerBoard(direction=right,sqauresx=10,squaresy=10,duration=" + duration + ")";
+					filterValue += "CheckerBoard(direction=right,squaresx=10,squaresy=10,duration=" + duration + ")";
 					break;
 				case Effects.Gradientwipe:					
 					filterValue += "GradientWipe(gradientsize=0.75,wipestyle=0,motion=forward,duration=" + duration + ")";
