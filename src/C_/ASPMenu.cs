@@ -617,9 +617,9 @@ namespace EvvaLix.ASPMenu{
 			if((postCollection[ ((Control)this).UniqueID + ":" + "xmlfile"] != null) )
 			{
 				
-				// Only the file name that was rendered into the hidden field is taken back
-				Page.ClientScript.ValidateEvent(((Control)this).UniqueID + ":" + "xmlfile", postCollection[((Control)this).UniqueID + ":" + "xmlfile"]);
 				xmlfileValue = postCollection[((Control)this).UniqueID + ":" + "xmlfile"];
+				// Only the file name that was rendered into the hidden field is taken back
+				Page.ClientScript.ValidateEvent(((Control)this).UniqueID + ":" + "xmlfile", xmlfileValue);
 				
 				if(Page.IsPostBack)
 				{
