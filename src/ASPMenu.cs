@@ -35,15 +35,15 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// Holds the initial structure of menu groups and items
 		///</summary>
-		private MenuGroup stg = null;
+		private MenuGroup rootGroup = null;
 		///<summary>
 		/// Validates the control's settings and holds the error message
 		///</summary>
-		private MenuValidator exe;
+		private MenuValidator validator;
 		///<summary>
 		/// Supplies the client script for the detected browser
 		///</summary>
-		private BrowserScriptLoader bci;
+		private BrowserScriptLoader scriptLoader;
 		///<summary>
 		/// Event click event handler
 		///</summary>
@@ -51,11 +51,11 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		///  Loads the menu structure from the XML file
 		///</summary>
-		private MenuParser sxml;
+		private MenuParser xmlParser;
 		///<summary>
 		/// Loads the menu structure from the database
 		///</summary>
-		private MenuDataLoader sdtb;
+		private MenuDataLoader databaseLoader;
 		///<summary>
 		/// Whether the requesting browser is supported
 		///</summary>
@@ -73,17 +73,17 @@ namespace EvvaLix.ASPMenu{
 		///</summary>
 		private  string itemID;
 		///<summary>
-		/// Invalid XML caches the error message if failure occurs during xml parsing
+		/// Name of the attribute being applied, for the message when XML parsing fails
 		///</summary>
-		private string invalidXml = null;
+		private string invalidAttribute = null;
 		///<summary>
 		/// Overlay setting for the root group
 		///</summary>
-		private int tabIndex;
+		private int rootGroupOverlay;
 		///<summary>
 		/// Overlay setting for the nested groups
 		///</summary>
-		private int zindex = 999;
+		private int nestedGroupOverlay = 999;
 		///<summary>
 		/// Is the hightlight feature enabled
 		///</summary>
@@ -91,7 +91,7 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// The arrow image used for parent items
 		///</summary>
-		private string urlValue = String.Empty;
+		private string nestedArrowImageValue = String.Empty;
 		///<summary>
 		/// Relative url of the images
 		///</summary>
@@ -171,11 +171,11 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// Connection string to the database
 		///</summary>
-		private string cSValue = String.Empty;
+		private string connectionStringValue = String.Empty;
 		///<summary>
 		/// Height of the menu visible container 
 		///</summary>
-		private int VisibleValue = 120;
+		private int visibleHeightValue = 120;
 		///<summary>
 		/// Url to css file location
 		///</summary>
@@ -203,7 +203,7 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// Milliseconds to wait before a group is shown
 		///</summary>
-		private int hideItemValue = 50;
+		private int expandDelayValue = 50;
 		///<summary>
 		/// Is scrolling enabled?
 		///</summary>
@@ -235,7 +235,7 @@ namespace EvvaLix.ASPMenu{
 		///</summary>
 		public ASPMenu()
 		{
-			exe = new MenuValidator(this);
+			validator = new MenuValidator(this);
 			adv = new AdvertisementSelector(this);
 			OffsetX = 0;
 			OffsetY = 0;
@@ -244,7 +244,7 @@ namespace EvvaLix.ASPMenu{
 			VisibleHeight = 120;
 			DatabaseConnectionString = string.Empty;
 			Height = 23;
-			tabIndex = 555;
+			rootGroupOverlay = 555;
 			HighlightClickedItem = false;
 			imageValue = "images/";
 			NestedArrowImage = "right.gif";
@@ -349,25 +349,25 @@ namespace EvvaLix.ASPMenu{
 		/// Determines whether the item is the one clicked on the last postback
 		///</summary>
 		///<param name="itemIdValue">Identifier of the item being checked</param>
-		private bool HighlightVisible(string itemIdValue)
+		private bool IsClickedItem(string itemIdValue)
 		{
 			return (itemID == itemIdValue);
 		}
 		/// <summary>
 		/// Assigns identifiers, visibility and highlighting to the menu tree
 		/// </summary>
-		private void RenderMenuWithStyleSheet()
+		private void SetupRootGroup()
 		{
-			string path =((Control)this).Parent.GetType().ToString();
+			string path = this.Parent.GetType().ToString();
 			
 			//Verify whether control is loaded within a user control
 			if (path.EndsWith("ascx"))
 			{
-				RootGroup.ID = ((Control)this).Parent.ID + "_" + ((Control)this).ID + "_" + "00";
+				RootGroup.ID = this.Parent.ID + "_" + this.ID + "_" + "00";
 			}
 			else
 			{
-				RootGroup.ID = ((Control)this).ID + "_00";
+				RootGroup.ID = this.ID + "_00";
 			}
 
 			int i = 0;
@@ -386,7 +386,7 @@ namespace EvvaLix.ASPMenu{
 						SetItemID(RootGroup, mi,i);
 				
 						// if highlight property is set to true and the clicked item is the current item
-						mi.Highlight = (HighlightClickedItem && HighlightVisible(mi.ID)) ? true : false;
+						mi.Highlight = HighlightClickedItem && IsClickedItem(mi.ID);
 					
 						// if menuitem is nested, get the nested group
 						if(mi.ChildGroup != null)
@@ -394,11 +394,11 @@ namespace EvvaLix.ASPMenu{
 							// recursive call to nested group's method
 							if(i<10)
 							{
-								RenderChildWithStyleSheet(RootGroup.ID + "0" + i , mi.ChildGroup);
+								SetupChildGroup(RootGroup.ID + "0" + i , mi.ChildGroup);
 							}
 							else
 							{
-								RenderChildWithStyleSheet(RootGroup.ID + i , mi.ChildGroup);
+								SetupChildGroup(RootGroup.ID + i , mi.ChildGroup);
 							}
 						}
 
@@ -418,27 +418,27 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		///  Assigns identifiers, visibility and highlighting to a nested group
 		///</summary>
-		///<param name="RootGroup">ID of the parent group</param>
-		///<param name="MenuContainer">ChildGrop to render</param>
-		private void RenderChildWithStyleSheet(string RootGroup, MenuGroup MenuContainer)
+		///<param name="groupID">ID assigned to the group</param>
+		///<param name="group">Nested group to set up</param>
+		private void SetupChildGroup(string groupID, MenuGroup group)
 		{
-			MenuContainer.ID = RootGroup;
+			group.ID = groupID;
 			
 			// Child Items 
 			int i = 0;
-			MenuContainer.Visible = MenuContainer.Visible && SecurityCheck(MenuContainer);
-			if(MenuContainer.Visible == true)
+			group.Visible = group.Visible && SecurityCheck(group);
+			if(group.Visible == true)
 			{
-				foreach(MenuItem mi in MenuContainer.Items)
+				foreach(MenuItem mi in group.Items)
 				{
 					mi.Visible = mi.Visible && SecurityCheck(mi);
 					if(mi.Visible == true)
 					{
 						// set the item's id
-						SetItemID(MenuContainer , mi,i);
+						SetItemID(group , mi,i);
 					
 						// if highlight property is set to true and the clicked item is the current item
-						mi.Highlight = (HighlightClickedItem && HighlightVisible(mi.ID)) ? true : false;
+						mi.Highlight = HighlightClickedItem && IsClickedItem(mi.ID);
 
 						// if menuitem is nested, get the nested group
 						if(mi.ChildGroup != null)
@@ -446,11 +446,11 @@ namespace EvvaLix.ASPMenu{
 							// recursive call to nested group's method
 							if(i<10)
 							{
-								RenderChildWithStyleSheet(MenuContainer.ID + "0" + i, mi.ChildGroup);
+								SetupChildGroup(group.ID + "0" + i, mi.ChildGroup);
 							}
 							else
 							{
-								RenderChildWithStyleSheet(MenuContainer.ID + i, mi.ChildGroup);
+								SetupChildGroup(group.ID + i, mi.ChildGroup);
 							}
 						}
 						i++;
@@ -503,20 +503,20 @@ namespace EvvaLix.ASPMenu{
 					if(browser.IndexOf("IE") != -1 && majorVersion >= 4 )
 					{
 						this.renderer = new ScrollingMenuRenderer();
-						this.bci = new BrowserScriptLoader(WebBrowser.IE , this);
+						this.scriptLoader = new BrowserScriptLoader(WebBrowser.IE , this);
 						return true;
 					}
 					else if(browser.IndexOf("NETSCAPE") != -1 && majorVersion >= 5)
 					{
 						this.renderer = new SimpleMenuRenderer();
-						this.bci = new BrowserScriptLoader(WebBrowser.NN,this);
+						this.scriptLoader = new BrowserScriptLoader(WebBrowser.NN,this);
 						this.Scrollable = false;
 						return true;
 					}
 					else if(browser.IndexOf("OPERA") != -1 && majorVersion >= 7)
 					{
 						this.renderer = new SimpleMenuRenderer();
-						this.bci = new BrowserScriptLoader(WebBrowser.NN,this);
+						this.scriptLoader = new BrowserScriptLoader(WebBrowser.NN,this);
 						return true;
 					}
 				}
@@ -557,28 +557,26 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// Formats the div tag that rendering the menugroup
 		///</summary>
-		///<param name="mc">MenuGroup being formatted</param>
+		///<param name="group">MenuGroup being formatted</param>
 		///<returns>A string representing the formatted div tag</returns>
-		private string CreateMenu(MenuGroup mc)
+		private string CreateMenu(MenuGroup group)
 		{
 			StringBuilder htmlDiv = new StringBuilder();
-			int i = 0;
 
-			bool itemHasImage = mc.HasImage();
+			bool hasImage = group.HasImage();
 
-			bool itemHasChild = mc.HasSubGroup();
+			bool hasSubGroup = group.HasSubGroup();
 
-			foreach(MenuItem mi in mc.Items)
+			foreach(MenuItem mi in group.Items)
 			{
 				if(mi.Visible == true)
 				{
-					htmlDiv.Append(renderer.SetupItem(mi, this, itemHasImage, itemHasChild, mc));
-					i++;
+					htmlDiv.Append(renderer.SetupItem(mi, this, hasImage, hasSubGroup, group));
 				}
 
 			}
 
-			return renderer.SetupDiv(htmlDiv, this, mc);
+			return renderer.SetupDiv(htmlDiv, this, group);
 		}
 		///<summary>
 		/// Determines which source to use to render control
@@ -589,12 +587,12 @@ namespace EvvaLix.ASPMenu{
 			{
 				case Source.XML:
 
-					this.sxml= new MenuParser(this);
-					sxml.LoadFile(Page.Server.MapPath(this.XmlFile));
+					this.xmlParser= new MenuParser(this);
+					xmlParser.LoadFile(Page.Server.MapPath(this.XmlFile));
 					break;
 				case Source.Database:
-					this.sdtb = new MenuDataLoader(this);
-					sdtb.LoadDatabase(this.DatabaseConnectionString);
+					this.databaseLoader = new MenuDataLoader(this);
+					databaseLoader.LoadDatabase(this.DatabaseConnectionString);
 					break;
 			}
 			
@@ -614,12 +612,12 @@ namespace EvvaLix.ASPMenu{
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{	
 			// Read the xml file name from the posted hidden field
-			if((postCollection[ ((Control)this).UniqueID + ":" + "xmlfile"] != null) )
+			if((postCollection[ this.UniqueID + ":" + "xmlfile"] != null) )
 			{
 				
-				xmlfileValue = postCollection[((Control)this).UniqueID + ":" + "xmlfile"];
+				xmlfileValue = postCollection[this.UniqueID + ":" + "xmlfile"];
 				// Only the file name that was rendered into the hidden field is taken back
-				Page.ClientScript.ValidateEvent(((Control)this).UniqueID + ":" + "xmlfile", xmlfileValue);
+				Page.ClientScript.ValidateEvent(this.UniqueID + ":" + "xmlfile", xmlfileValue);
 				
 				if(Page.IsPostBack)
 				{
@@ -641,22 +639,20 @@ namespace EvvaLix.ASPMenu{
 		public void OnClick(string item_ID_Caption)
 		{
 
-			string param = item_ID_Caption;
-
 			string [] toks;
-			string itemID, caption,url;
+			string itemID, caption,customID;
 
-			toks = param.Split(new Char [] { ';' });
+			toks = item_ID_Caption.Split(new Char [] { ';' });
 	
 			itemID = toks[0];
 			caption = toks[1];
-			url = toks[2];
+			customID = toks[2];
 			this.itemID = itemID;
 
  
 			if (_Click != null)
 			{
-				_Click(this, new ASPMenuEventArgs(itemID, caption, url));
+				_Click(this, new ASPMenuEventArgs(itemID, caption, customID));
 			}
 
 		}
@@ -667,7 +663,7 @@ namespace EvvaLix.ASPMenu{
 		{
 			set
 			{
-				invalidXml = value;
+				invalidAttribute = value;
 			}
 		}		
 		///<summary>
@@ -694,11 +690,11 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return this.stg;
+				return this.rootGroup;
 			}
 			set
 			{
-				this.stg = value;
+				this.rootGroup = value;
 			}
 		}
 		/// <summary>
@@ -709,11 +705,11 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return urlValue;
+				return nestedArrowImageValue;
 			}
 			set
 			{
-				urlValue = value;
+				nestedArrowImageValue = value;
 			}
 		}
 		/// <summary>
@@ -724,11 +720,11 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return tabIndex;
+				return rootGroupOverlay;
 			}
 			set
 			{
-				tabIndex = value;
+				rootGroupOverlay = value;
 			}
 		}
 		///<summary>
@@ -739,11 +735,11 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return zindex;
+				return nestedGroupOverlay;
 			}
 			set
 			{
-				zindex = value;
+				nestedGroupOverlay = value;
 			}
 		}
 		///<summary>
@@ -1098,11 +1094,11 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return this.cSValue;
+				return this.connectionStringValue;
 			}
 			set
 			{
-				this.cSValue = value;
+				this.connectionStringValue = value;
 			}
 		}
 		/// <summary>
@@ -1112,17 +1108,17 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return VisibleValue;
+				return visibleHeightValue;
 			}
 			set
 			{
 				if(value < 1000 && value > 20)
 				{
-					VisibleValue = value;
+					visibleHeightValue = value;
 				}
 				else
 				{
-					VisibleValue = 120;
+					visibleHeightValue = 120;
 				}
 			}
 		}
@@ -1269,17 +1265,17 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return hideItemValue;
+				return expandDelayValue;
 			}
 			set
 			{
 				if(value < 1000 && value >= 10)
 				{
-					hideItemValue = value;
+					expandDelayValue = value;
 				}
 				else
 				{
-					hideItemValue = 50;
+					expandDelayValue = 50;
 				}
 			}
 		}
@@ -1321,7 +1317,7 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return (this.exe);
+				return this.validator;
 			}
 		}
 		///<summary>
@@ -1476,7 +1472,7 @@ namespace EvvaLix.ASPMenu{
 			// Add this control to the list of controls who need the Post data.
 			// This should automatically call the IPostBackDataHandler.LoadPostData method.
 
-			Page.RegisterRequiresPostBack((Control)this);
+			Page.RegisterRequiresPostBack(this);
 			
 			// Determine whether the browser is known
 			readyToRender = DetermineBrowser();
@@ -1488,16 +1484,14 @@ namespace EvvaLix.ASPMenu{
 				switch(source)
 				{
 					case Source.XML:
-						this.exe.VerifyXmlFile();
-						source = Source.XML;
+						this.validator.VerifyXmlFile();
 						break;
 					case Source.Database:
-						this.cSValue = this.cSValue.Replace(@"\", @"\\");
-						this.exe.VerfiyDatabaseConnectionString();
-						source = Source.Database;
+						this.connectionStringValue = this.connectionStringValue.Replace(@"\", @"\\");
+						this.validator.VerifyDatabaseConnectionString();
 						break;			
 				}
-				if(exe.Success == false)
+				if(validator.Success == false)
 				{
 					return ;
 				}
@@ -1512,26 +1506,26 @@ namespace EvvaLix.ASPMenu{
 					switch(source)
 					{
 						case Source.XML:
-							sxml.CloseReader();
+							xmlParser.CloseReader();
 							if(XmlErrorLocated(ex.Message)==true)
 							{
-								exe.Message = ex.Message;
+								validator.Message = ex.Message;
 							}
 							else
 							{
-								this.exe.Message = invalidXml + ": " + ex.Message;
+								this.validator.Message = invalidAttribute + ": " + ex.Message;
 							}
 							break;
 						case Source.Database:
-							sdtb.CloseConnection();
-							this.exe.Message = ex.Message;
+							databaseLoader.CloseConnection();
+							this.validator.Message = ex.Message;
 							break;
 					}
 					return;
 				}
 			
 				// Nothing to render without a menu structure
-				if(stg == null)
+				if(rootGroup == null)
 				{
 					isRendering = false;
 					return;
@@ -1541,33 +1535,32 @@ namespace EvvaLix.ASPMenu{
 				{
 					string key = typeof(ASPMenu).FullName;
 				
-					RegisterStartUpScripts();
+					RegisterStyles();
 			
-					if(exe.VerifyJavaScriptFile(bci.BrowserType) == true)
+					if(validator.VerifyJavaScriptFile(scriptLoader.BrowserType) == true)
 					{
 						Page.RegisterClientScriptBlock(key + "javascript",
 							string.Format(
 							"<script language=\"javascript\" src=\"{0}\" type=\"text/javascript\"></script>\r\n",
-							GetBrowserScript(bci.BrowserType)));
+							GetBrowserScript(scriptLoader.BrowserType)));
 					}
 					else
 					{
 						// Render the built-in script for the browser
-						string renderToClient = bci.Javascript;
 						Page.RegisterClientScriptBlock(key + "javascript" , string.Format(
 							"<script language=\"javascript\">\r\n" + "{0}\r\n" + 
-							"</script>\r\n" , renderToClient));
+							"</script>\r\n" , scriptLoader.Javascript));
 					}
 				
 
 				
-					string path =((Control)this).Parent.GetType().ToString();
-					string ssName = ((Control)this).ID;
+					string path = this.Parent.GetType().ToString();
+					string ssName = this.ID;
 
 					//Verify whether control is loaded within a user control
 					if (path.EndsWith("ascx"))
 					{
-						ssName = ((Control)this).Parent.ID + "_" + ((Control)this).ID;
+						ssName = this.Parent.ID + "_" + this.ID;
 					}
 
 					Page.RegisterStartupScript(ssName + "javascript"   , string.Format(
@@ -1576,14 +1569,14 @@ namespace EvvaLix.ASPMenu{
 						
 				
 					// Assign item identifiers, visibility and highlighting
-					RenderMenuWithStyleSheet();
+					SetupRootGroup();
 				}
 			}
 		}
-		private void RegisterStartUpScripts()
+		private void RegisterStyles()
 		{
 			// Without a css file, register the default styles inline
-			if(exe.VerifyCssFile() == false)
+			if(validator.VerifyCssFile() == false)
 			{
 				StringBuilder tempStyle = new StringBuilder();
 			
@@ -1627,9 +1620,9 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// Returns the configured script file for the browser.
 		///</summary>
-		private string GetBrowserScript(WebBrowser bs)
+		private string GetBrowserScript(WebBrowser browser)
 		{
-			if(bs == WebBrowser.IE)
+			if(browser == WebBrowser.IE)
 			{
 				return IEJS;
 			}
@@ -1651,7 +1644,7 @@ namespace EvvaLix.ASPMenu{
 			}
 			else if((isRendering == true) &&  (readyToRender== true))
 			{
-				if(exe.Success == true)
+				if(validator.Success == true)
 				{
 					// Hidden field carries the xml file name across postbacks
 					htw.AddAttribute(HtmlTextWriterAttribute.Name, this.UniqueID + ":" + "xmlfile");
@@ -1666,7 +1659,7 @@ namespace EvvaLix.ASPMenu{
 				}
 				else
 				{
-					htw.Write(exe.Message);
+					htw.Write(validator.Message);
 				}
 			}
 		}

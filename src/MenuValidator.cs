@@ -28,7 +28,7 @@ namespace EvvaLix.ASPMenu
 			}
 		}
 
-		public void VerfiyDatabaseConnectionString()
+		public void VerifyDatabaseConnectionString()
 		{									
 			try
 			{
