@@ -128,11 +128,11 @@ namespace EvvaLix.ASPMenu
 		
 			if (upOrDown == "Up")
 			{
-				writer.AddAttribute(HtmlTextWriterAttribute.Src, control.ImagesURL + (control.ScrollUpImage));			
+				writer.AddAttribute(HtmlTextWriterAttribute.Src, control.ImagesURL + control.ScrollUpImage);			
 			}
 			else
 			{
-				writer.AddAttribute(HtmlTextWriterAttribute.Src, control.ImagesURL + (control.ScrollDownImage));							
+				writer.AddAttribute(HtmlTextWriterAttribute.Src, control.ImagesURL + control.ScrollDownImage);							
 			}
 
 			writer.AddAttribute(HtmlTextWriterAttribute.Width, "15");
@@ -215,37 +215,37 @@ namespace EvvaLix.ASPMenu
 			return filterValue;
 		}
 		
-		private string MenuGroupWrapperDesign(ASPMenu aspMen, MenuGroup menusg, int groupHeight, int width, bool isRootGroup)
+		private string MenuGroupWrapperDesign(ASPMenu control, MenuGroup currentGroup, int groupHeight, int width, bool isRootGroup)
 		{			
-			string jScript = string.Empty;
+			string style = string.Empty;
 			if (isRootGroup)
 			{
-				jScript += string.Format("Z-INDEX: {0}; WIDTH: {1}px; POSITION: relative; VISIBILITY: hidden; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={2})", 
-					aspMen.RootGroupOverlay, width, menusg.Opacity);										
+				style += string.Format("Z-INDEX: {0}; WIDTH: {1}px; POSITION: relative; VISIBILITY: hidden; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={2})", 
+					control.RootGroupOverlay, width, currentGroup.Opacity);										
 			}
 			else
 			{				
-				if (aspMen.Scrollable && aspMen.Orientation != Orientation.Allhorizontal)
+				if (control.Scrollable && control.Orientation != Orientation.Allhorizontal)
 				{
-					if (groupHeight > menusg.ScrollHeight)
+					if (groupHeight > currentGroup.ScrollHeight)
 					{			
-						jScript += string.Format("Z-INDEX: {0}; POSITION: absolute; WIDTH: {1}px; VISIBILITY: hidden; HEIGHT: {2}px; OVERFLOW-Y: hidden; border-bottom: none; border-top: none; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={3})", 
-							aspMen.NestedGroupOverlay, width, menusg.ScrollHeight, menusg.Opacity);
+						style += string.Format("Z-INDEX: {0}; POSITION: absolute; WIDTH: {1}px; VISIBILITY: hidden; HEIGHT: {2}px; OVERFLOW-Y: hidden; border-bottom: none; border-top: none; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={3})", 
+							control.NestedGroupOverlay, width, currentGroup.ScrollHeight, currentGroup.Opacity);
 					}
 					else
 					{
-						jScript += string.Format("Z-INDEX: {0}; POSITION: absolute; WIDTH: {1}px; VISIBILITY: hidden; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={2})", 
-							aspMen.NestedGroupOverlay, width, menusg.Opacity);
+						style += string.Format("Z-INDEX: {0}; POSITION: absolute; WIDTH: {1}px; VISIBILITY: hidden; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={2})", 
+							control.NestedGroupOverlay, width, currentGroup.Opacity);
 					}
 				}
 				else
 				{
-					jScript += string.Format("Z-INDEX: {0}; POSITION: absolute; WIDTH: {1}px; VISIBILITY: hidden; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={2}){3}", 
-						aspMen.NestedGroupOverlay, width, menusg.Opacity, SetupMenuEffects(menusg));				
+					style += string.Format("Z-INDEX: {0}; POSITION: absolute; WIDTH: {1}px; VISIBILITY: hidden; filter:progid:DXImageTransform.Microsoft.Alpha(opacity={2}){3}", 
+						control.NestedGroupOverlay, width, currentGroup.Opacity, SetupMenuEffects(currentGroup));				
 				}
 			}
 
-			return jScript;
+			return style;
 		}
 	}
 
@@ -310,19 +310,19 @@ namespace EvvaLix.ASPMenu
 			return html.ToString();		
 		}		
 
-		private string MenuGroupWrapperDesign(ASPMenu aspMen, MenuGroup menusg, int groupHeight, int width, bool isRootGroup)
+		private string MenuGroupWrapperDesign(ASPMenu control, MenuGroup currentGroup, int groupHeight, int width, bool isRootGroup)
 		{			
-			string jScript = string.Empty;
+			string style = string.Empty;
 			if (isRootGroup)
 			{
-				jScript += string.Format("Z-INDEX: 500; Width: {0}px; POSITION: flow; VISIBILITY: hidden", width);										
+				style += string.Format("Z-INDEX: 500; Width: {0}px; POSITION: flow; VISIBILITY: hidden", width);										
 			}
 			else
 			{				
-				jScript += string.Format("Z-INDEX: 999; WIDTH: {0}px; POSITION: absolute; VISIBILITY: hidden", width);										
+				style += string.Format("Z-INDEX: 999; WIDTH: {0}px; POSITION: absolute; VISIBILITY: hidden", width);										
 			}
 
-			return jScript;
+			return style;
 		}
 	}
 }

@@ -15,10 +15,10 @@ namespace EvvaLix.ASPMenu
 		/// Sets up the div section in menu, e.g. <div><table>...</table></div>
 		/// </summary>
 		/// <param name="itemsHtml">The items html.</param>
-		/// <param name="aspMen">The ASP men.</param>
+		/// <param name="control">The menu control.</param>
 		/// <param name="menuGroup">group currently being rendered.</param>
 		/// <returns></returns>
-		public virtual string SetupDiv(System.Text.StringBuilder itemsHtml, ASPMenu aspMen, MenuGroup menuGroup)
+		public virtual string SetupDiv(System.Text.StringBuilder itemsHtml, ASPMenu control, MenuGroup menuGroup)
 		{
 			return null;
 		}
@@ -28,9 +28,9 @@ namespace EvvaLix.ASPMenu
 			StringWriter itemHtml = new StringWriter();
 			HtmlTextWriter writer = new HtmlTextWriter(itemHtml);		
 
-			bool isAncestor = currentItem.HasChildGroup();
-			bool isParent = control.RootGroup.Items.Contains(currentItem);
-			bool isRootLevel = (control.Orientation == Orientation.Horizontal && isParent) || control.Orientation == Orientation.Allhorizontal;
+			bool hasChildGroup = currentItem.HasChildGroup();
+			bool isRootItem = control.RootGroup.Items.Contains(currentItem);
+			bool isRootLevel = (control.Orientation == Orientation.Horizontal && isRootItem) || control.Orientation == Orientation.Allhorizontal;
 		
 			if (!isRootLevel)
 			{
@@ -68,7 +68,7 @@ namespace EvvaLix.ASPMenu
 
 			if (currentItem.Enabled)
 			{
-				MenuItemClientScript(ref writer, isParent, currentItem, control);
+				MenuItemClientScript(ref writer, isRootItem, currentItem, control);
 			}
 
 			writer.RenderBeginTag(HtmlTextWriterTag.Table);
@@ -76,7 +76,7 @@ namespace EvvaLix.ASPMenu
 			
 			MenuImageDesign(ref writer, hasImage, currentGroup, currentItem, control);
 			MenuTextDesign(ref writer, currentItem);			
-			MenuSubGroupDesign(ref writer, hasSubGroup, isAncestor, isRootLevel, control);
+			MenuSubGroupDesign(ref writer, hasSubGroup, hasChildGroup, isRootLevel, control);
 
 			writer.RenderEndTag();
 			writer.RenderEndTag();
@@ -94,17 +94,17 @@ namespace EvvaLix.ASPMenu
 		/// Item attributes 'onmouseover', 'onmousedown', 'onclick' and 'onmouseout' are created here
 		/// </summary>
 		/// <param name="writer">Writer used to add the attributes</param>
-		/// <param name="isParent">Is item a root group item</param>
+		/// <param name="isRootItem">Is item a root group item</param>
 		/// <param name="menuItem">Item that attribute will be applied to</param>
 		/// <param name="control">The menu control</param>
-		private void MenuItemClientScript(ref HtmlTextWriter writer, bool isParent, MenuItem menuItem, ASPMenu control)
+		private void MenuItemClientScript(ref HtmlTextWriter writer, bool isRootItem, MenuItem menuItem, ASPMenu control)
 		{			
 			bool isHighlighted = (control.HighlightClickedItem && menuItem.Highlight);
 			string itemOverCss = (isHighlighted) ? control.HighlightedItemCss : menuItem.ItemOverCss;
 
-			if (isParent)
+			if (isRootItem)
 			{
-				string itemMouseOverVbs = @"displayRootMouseOver('{0}', {1}, {2}, {3}, '{4}', '{5}', {6}, {7})";						
+				string itemMouseOverScript = @"displayRootMouseOver('{0}', {1}, {2}, {3}, '{4}', '{5}', {6}, {7})";						
 				object[] args = {
 									menuItem.ID, 
 									Convert.ToInt32(control.OpenOnClick), 
@@ -115,8 +115,8 @@ namespace EvvaLix.ASPMenu
 									control.OffsetX,
 									control.OffsetY
 				};	
-				itemMouseOverVbs = string.Format(itemMouseOverVbs, args);					
-				writer.AddAttribute("onmouseover", itemMouseOverVbs);
+				itemMouseOverScript = string.Format(itemMouseOverScript, args);					
+				writer.AddAttribute("onmouseover", itemMouseOverScript);
 			}
 			else
 			{
@@ -135,7 +135,7 @@ namespace EvvaLix.ASPMenu
 				writer.AddAttribute("onmouseover", itemMouseOverScript);
 			}
 
-			if (isParent && control.OpenOnClick)
+			if (isRootItem && control.OpenOnClick)
 			{
 				writer.AddAttribute("onmousedown", string.Format(@"openMenu( '{0}', {1}, {2}, '{3}', '{4}', {5}, {6})",
 					menuItem.ID, 
@@ -204,13 +204,13 @@ namespace EvvaLix.ASPMenu
 		/// The <td> attribute code for menu text display are created here
 		/// </summary>
 		/// <param name="writer">Writer used to add attributes to the <td> tag</param>
-		/// <param name="mu">Item whose caption is displayed</param>
-		private void MenuTextDesign(ref HtmlTextWriter writer, MenuItem mu)
+		/// <param name="menuItem">Item whose caption is displayed</param>
+		private void MenuTextDesign(ref HtmlTextWriter writer, MenuItem menuItem)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Align, mu.TextAlignment.ToString().ToLower());					
+			writer.AddAttribute(HtmlTextWriterAttribute.Align, menuItem.TextAlignment.ToString().ToLower());					
 			writer.AddAttribute(HtmlTextWriterAttribute.Valign, "middle");
 			writer.RenderBeginTag(HtmlTextWriterTag.Td);							
-			writer.WriteEncodedText(mu.Caption);									 
+			writer.WriteEncodedText(menuItem.Caption);									 
 			writer.RenderEndTag();			
 		}
 
@@ -220,20 +220,20 @@ namespace EvvaLix.ASPMenu
 		/// group.
 		/// </summary>
 		/// <param name="writer">Writer used to add attributes to the <td> tag</param>
-		/// <param name="isParent">Does the group contain sub groups</param>
-		/// <param name="isAncestor">Does the item have a child group</param>
+		/// <param name="hasSubGroup">Does the group contain sub groups</param>
+		/// <param name="hasChildGroup">Does the item have a child group</param>
 		/// <param name="isRootLevel">Is the item rendered at root level</param>
 		/// <param name="control">The menu control</param>
-		private void MenuSubGroupDesign(ref HtmlTextWriter writer, bool isParent, bool isAncestor, bool isRootLevel, ASPMenu control)
+		private void MenuSubGroupDesign(ref HtmlTextWriter writer, bool hasSubGroup, bool hasChildGroup, bool isRootLevel, ASPMenu control)
 		{
-			if (isParent && !isRootLevel)
+			if (hasSubGroup && !isRootLevel)
 			{
 				writer.AddAttribute(HtmlTextWriterAttribute.Align, "right");
 				writer.AddAttribute(HtmlTextWriterAttribute.Width, "17px");						
 				writer.AddAttribute(HtmlTextWriterAttribute.Style, "padding: 0");												
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
 								
-				if (isAncestor)
+				if (hasChildGroup)
 				{
 					writer.AddAttribute(HtmlTextWriterAttribute.Src, control.ImagesURL + control.NestedArrowImage);
 					writer.AddAttribute(HtmlTextWriterAttribute.Width, "15");						
