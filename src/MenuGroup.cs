@@ -23,7 +23,7 @@ namespace EvvaLix.ASPMenu
 		private MenuItem _parentItem;
 		
 		//MenuGroup Identifier
-		private string mygroup; 
+		private string _id; 
 		//Visible height of the group
 		private int _scrollHeight;//visibleheight
 		//Group CSS class
@@ -40,7 +40,7 @@ namespace EvvaLix.ASPMenu
 		private int _opacity;
 		//Text Indentation
 		private int _textIndent;//textindent
-		private string _myitem;//menuitem
+		private string _parentItemKey;//menuitem
 
 		/// <summary>
 		/// Consructs a new MenuGroup and associates it with the parent web control
@@ -55,15 +55,14 @@ namespace EvvaLix.ASPMenu
 			_scrollHeight = control.VisibleHeight;
             
 			_groupCss = control.MenuGroupCss;
-			_scrollHeight = control.VisibleHeight;
 			_opacity= control.Opacity;
 			_webCtrl = control;
 			//Instantiate vital class level objects and references
 			_items = new ArrayList();
-			_userlist= new ArrayList();//userlist
+			_userlist= new ArrayList();
 			_visible = true;
 			_parentItem = null;
-			mygroup = "";
+			_id = "";
 			_textIndent = control.TextIndent;
 		}
 
@@ -74,7 +73,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public ArrayList Items
 		{
-			get{return _items;}//Items
+			get{return _items;}
 		}
 
 		/// <summary>
@@ -93,7 +92,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public MenuItem ParentItem
 		{
-			get{return _parentItem;}//ParentItem
+			get{return _parentItem;}
 			set{_parentItem = value;}
 		}
 
@@ -102,8 +101,8 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string ID
 		{
-			get{return mygroup;}//MenuGroup
-			set{mygroup = value;}
+			get{return _id;}
+			set{_id = value;}
 		}
 	
 		/// <summary>
@@ -111,7 +110,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public int ScrollHeight
 		{
-			get{return _scrollHeight;}//VisibleHeight
+			get{return _scrollHeight;}
 			set{_scrollHeight = value;}
 		}
 			
@@ -124,7 +123,7 @@ namespace EvvaLix.ASPMenu
 				if(_groupCss == null)
 					return String.Empty;
 				return _groupCss;
-			}//GroupCss
+			}
 			set{_groupCss = value;}
 		}
 
@@ -137,7 +136,7 @@ namespace EvvaLix.ASPMenu
 
 		/// </summary>
 		public Effects ExpandEffect
-		{//ExpandEffect
+		{
 			get{return _expandEffect;}
 			set{_expandEffect = value;}
 		}
@@ -147,7 +146,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public int EffectDuration
 		{
-			get{return _effectDuration;}//EffectDuration
+			get{return _effectDuration;}
 			set{_effectDuration = value;}
 		}
 
@@ -156,7 +155,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public bool Visible
 		{
-			get{return _visible;}//Visible 
+			get{return _visible;}
 			set{_visible = value;}
 		}
 
@@ -165,7 +164,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public int Width
 		{
-			get{ return _width;}//Width 
+			get{ return _width;}
 			set {_width = value;}
 		}
 
@@ -188,13 +187,13 @@ namespace EvvaLix.ASPMenu
 		{
 			get
 			{
-				int ng = 0;//GroupHeight
-				foreach( MenuItem foo in this.Items)//Items{GroupHeight}
+				int height = 0;
+				foreach( MenuItem item in this.Items)
 				{
-					if(foo.Visible)
-						ng += foo.Height;//Height
+					if(item.Visible)
+						height += item.Height;
 				}
-				return ng;
+				return height;
 			}
 		}
 		
@@ -206,34 +205,34 @@ namespace EvvaLix.ASPMenu
 		{
 			get
 			{
-				int ng = 0;//GroupWidth
-				foreach( MenuItem foo in this.Items)//Items{GroupWidth}
+				int width = 0;
+				foreach( MenuItem item in this.Items)
 				{
-					if(foo.Visible)
-						ng += foo.Width;//Width
+					if(item.Visible)
+						width += item.Width;
 				}
-				return ng;
+				return width;
 
 			}
-		}//GroupWidth
+		}
 
 		/// <summary>
 		/// Key of the parent menu item of this group
 		/// </summary>
 		internal string ParentItemKey
 		{
-			get{return _myitem;}
-			set{_myitem = value;}
+			get{return _parentItemKey;}
+			set{_parentItemKey = value;}
 		}
 
 		/// <returns>True if the group has any images in its items
 		///</returns>
 		public bool HasImage()
 		{
-			foreach(MenuItem foo in this.Items)
+			foreach(MenuItem item in this.Items)
 			{
 				//if one item has image then stop looking
-				if(foo.Visible && foo.Image != String.Empty)
+				if(item.Visible && item.Image != String.Empty)
 					return true;
 			}
 			//In case all items have no images
@@ -254,9 +253,9 @@ namespace EvvaLix.ASPMenu
 		public int CountVisibleItems()
 		{
 			int answer = 0;
-			foreach(MenuItem foo in this.Items)
+			foreach(MenuItem item in this.Items)
 			{
-				if(foo.Visible)
+				if(item.Visible)
 					answer++;
 			}
 			return answer;
@@ -266,10 +265,10 @@ namespace EvvaLix.ASPMenu
 		/// <returns>True if any items in the group have child groups</returns>
 		public bool HasSubGroup()
 		{
-			foreach(MenuItem foo in this.Items)
+			foreach(MenuItem item in this.Items)
 			{
 				//If one of the items have subgroup
-				if(foo.ChildGroup != null)
+				if(item.ChildGroup != null)
 					return true;
 			}
 			//If all items have no Subgroups

@@ -72,9 +72,9 @@ namespace EvvaLix.ASPMenu
 		private string _statusBarTip;
 		
 		//True if this item can be seen on the screen
-		private bool _listvisible = true;
+		private bool _visible = true;
 		//The item reference to the containing group
-		private string _mygroup;
+		private string _parentGroupKey;
 
 		/// <summary>
 		/// Complete contructor for MenuItems. This constructor
@@ -103,7 +103,7 @@ namespace EvvaLix.ASPMenu
 			_image = "";
 			_statusBarTip = "";
 			_caption = "";
-			_listvisible = true;
+			_visible = true;
 		}
 
 
@@ -134,7 +134,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string ID
 		{
-			get{return _id;}//MenuItem;
+			get{return _id;}
 			set{_id = value;}
 		}
 
@@ -158,7 +158,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public Target Target
 		{
-			get{return _target;}//Target 
+			get{return _target;}
 			set{_target = value;}
 		}
 
@@ -186,7 +186,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public MenuGroup ChildGroup
 		{
-			get{return _childGroup;}//SubGroup
+			get{return _childGroup;}
 			set{_childGroup = value;}
 		}
 		
@@ -196,7 +196,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string ItemCss
 		{
-			get{return _itemCss;}//ItemCss
+			get{return _itemCss;}
 			set{_itemCss = value;}
 		}
 
@@ -205,7 +205,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string DisabledItemCss
 		{
-			get{return _disabledItemCss;}//DisableCss
+			get{return _disabledItemCss;}
 			set{_disabledItemCss = value;}
 		}
 
@@ -214,7 +214,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string ItemOverCss
 		{
-			get{return _itemOverCss;}//ItemOverCss  
+			get{return _itemOverCss;}
 			set{_itemOverCss = value;}
 		}
 
@@ -223,7 +223,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public bool Enabled
 		{
-			get{return _enabled;}//Enabled  
+			get{return _enabled;}
 			set{_enabled = value;}
 		}
 
@@ -233,7 +233,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public int Height
 		{ 
-			get{ return _height;}//Height
+			get{ return _height;}
 			set{_height = value;}
 		}
 		
@@ -243,7 +243,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public int Width
 		{ 
-			get{ return _width;}//Width 
+			get{ return _width;}
 			set{_width = value;}
 		}
 		
@@ -252,7 +252,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string Href
 		{ 
-			get{ return _href;}//Href
+			get{ return _href;}
 			set{_href = value;}
 		}
 
@@ -261,7 +261,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string Image
 		{
-			get{ return _image;}//Image
+			get{ return _image;}
 			set {_image = value;}
 		}
 			
@@ -281,7 +281,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public string StatusBarTip
 		{
-			get{return _statusBarTip;} //StatusBarTip
+			get{return _statusBarTip;}
 			set{_statusBarTip = value;}
 		}
 		
@@ -291,8 +291,8 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public bool Visible
 		{ 
-			get{ return _listvisible;}//Visible
-			set{_listvisible = value;}
+			get{ return _visible;}
+			set{_visible = value;}
 		}
 
 		/// <summary>
@@ -300,7 +300,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public TextAlign TextAlignment
 		{
-			get{return _textAlignment;}//TextAlignment 
+			get{return _textAlignment;}
 			set{_textAlignment = value;}
 		}
 			
@@ -308,8 +308,8 @@ namespace EvvaLix.ASPMenu
 		//ParentGroupKey constains the name of the containing group in string form
 		internal string ParentGroupKey 
 		{
-			get{return _mygroup;}
-			set{_mygroup = value;}
+			get{return _parentGroupKey;}
+			set{_parentGroupKey = value;}
 		}
 		
 		
