@@ -99,17 +99,6 @@ namespace EvvaLix.ASPMenu
 
                 _currGroup.Width = Convert.ToInt32(properties["width"].ToString());
             }
-            // textIndent    -   0 - 100
-            if (properties["textindent"]!=null) {
-                m_control.InvalidAttribute = "textindent";
-
-                int val = Convert.ToInt32(properties["textindent"]);
-                if (val>100||val<0) {
-                    throw new Exception("Value must be between 0 - 100.");
-                }
-
-                _currGroup.TextIndent = val;
-            }
             // ScrollHeight - 21-1000
             if (properties["visibleheight"]!=null) 
             {
@@ -497,9 +486,7 @@ namespace EvvaLix.ASPMenu
         /// <returns>The converted string</returns>
         private string CapitalFirst(string inString) 
         {
-            string a = inString.ToString().Substring(0,1).ToUpper();
-            string b = inString.ToString().Substring(1).ToLower();                
-            return a + b;
+            return inString.Substring(0,1).ToUpper() + inString.Substring(1).ToLower();
         }
     }
 }

@@ -45,20 +45,20 @@ namespace EvvaLix.ASPMenu
         private void SetupScript(WebBrowser agent) 
         {
             string s = string.Empty;
-            string strScriptBlock = string.Empty;
+            string resourceName = string.Empty;
 
             switch (agent) 
             {    
                 case WebBrowser.IE:
-                    strScriptBlock = "EvvaLix.ASPMenu.jscript.iescript.js";
+                    resourceName = "EvvaLix.ASPMenu.jscript.iescript.js";
                     break;
                 case WebBrowser.NN:
-                    strScriptBlock = "EvvaLix.ASPMenu.jscript.nnscript.js";
+                    resourceName = "EvvaLix.ASPMenu.jscript.nnscript.js";
                     break;
             }
             
             Assembly assem = Assembly.GetAssembly(typeof(EvvaLix.ASPMenu.ASPMenu));
-            Stream stream  = assem.GetManifestResourceStream(strScriptBlock);
+            Stream stream  = assem.GetManifestResourceStream(resourceName);
             StreamReader sr = new StreamReader(stream);
             
             while ((s=sr.ReadLine())!=null) 

@@ -102,7 +102,7 @@ namespace EvvaLix.ASPMenu
 		private OrderedDictionary mItemList;
 		private ASPMenu aspMenu;
 		private MenuGroup mGroup;
-		private MenuItem mEye;
+		private MenuItem mItem;
 
 		private AttributeValidator aChecker;
 
@@ -144,10 +144,8 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public void GetAspMenuAttributes()
 		{
-			string tempStr;
 			Hashtable aspMenueAtributes = new Hashtable();
-			tempStr = "SELECT * FROM ASPMenu";
-			comm = new OleDbCommand(tempStr);
+			comm = new OleDbCommand("SELECT * FROM ASPMenu");
 			comm.Connection = conn;
 			//Open connection
 			conn.Open();
@@ -248,9 +246,7 @@ namespace EvvaLix.ASPMenu
 		{
 			mGroupList = new Hashtable();
 
-			string tempStr;
-			tempStr = "SELECT * FROM MenuGroup";
-			comm = new OleDbCommand(tempStr);
+			comm = new OleDbCommand("SELECT * FROM MenuGroup");
 			comm.Connection = conn;
 			//Open connection
 			conn.Open();
@@ -335,9 +331,7 @@ namespace EvvaLix.ASPMenu
 		/// </summary>
 		public void GetMenuItemAttributes()
 		{
-			string tempStr;
-			tempStr = "SELECT * FROM MenuItem";
-			comm = new OleDbCommand(tempStr);
+			comm = new OleDbCommand("SELECT * FROM MenuItem");
 			comm.Connection = conn;
 			//Open connection
 			conn.Open();
@@ -404,11 +398,11 @@ namespace EvvaLix.ASPMenu
 
 				//Call SetupMenuItem method, SetupMenuItem will 
 				//assign values to the MenuItem object.
-				mEye = new MenuItem(aspMenu);
-				AttributeApplier.Instance.SetupMenuItem(ref mEye, ref aMenuItemAtributes);
+				mItem = new MenuItem(aspMenu);
+				AttributeApplier.Instance.SetupMenuItem(ref mItem, ref aMenuItemAtributes);
 
 				//Keep all MenuItem objects in mItem List{referenced by code}
-				mItemList[aMenuItemAtributes["menuitem"].ToString()] = mEye;		
+				mItemList[aMenuItemAtributes["menuitem"].ToString()] = mItem;		
 			}
 				
 

@@ -14,7 +14,7 @@ namespace EvvaLix.ASPMenu
 		private ArrayList _arrGroup = null;
 		private ASPMenu _ctlAspMenu = null;
 		private XmlTextReader _reader = null;
-		private AttributeValidator _resolver = null;
+		private AttributeValidator _validator = null;
 		private string _invalidName = null;
 		private Stack _menuStack = null;
 		private string _sParent = null;
@@ -30,7 +30,7 @@ namespace EvvaLix.ASPMenu
 		{
 			_reader = new XmlTextReader(sFile);
 			_reader.XmlResolver = null;
-			_resolver = new AttributeValidator(); 			
+			_validator = new AttributeValidator(); 			
 			Read();
 			Traverse();
 		}
@@ -54,7 +54,7 @@ namespace EvvaLix.ASPMenu
 			// PRE START
 			if(_reader.NodeType == XmlNodeType.Element)
 			{
-				if(_resolver.IsValidXmlElement(_reader))
+				if(_validator.IsValidXmlElement(_reader))
 				{
 					LoadAttributes();
 				}
@@ -94,7 +94,7 @@ namespace EvvaLix.ASPMenu
 			{
 				if(_reader.NodeType == XmlNodeType.Element)
 				{
-					if(_resolver.IsValidXmlElement(_reader))
+					if(_validator.IsValidXmlElement(_reader))
 					{
 						LoadAttributes();
 					}
@@ -156,7 +156,7 @@ namespace EvvaLix.ASPMenu
 				{
 					case "ASPMenu":
 						_sParent = _menuStack.Peek().ToString();
-						if(!_resolver.IsValidXmlControlAttribute(_reader))
+						if(!_validator.IsValidXmlControlAttribute(_reader))
 						{
 							throw( new Exception("XML ASPMenu Element Error: Line " + _reader.LineNumber.ToString() + ", Position " + _reader.LinePosition.ToString() + ", Attribute Name: " + _reader.Name));
 						}
@@ -189,7 +189,7 @@ namespace EvvaLix.ASPMenu
 						}
 						_arrGroup.Add(_menuGroup);
 
-						if(!_resolver.IsValidXmlGroupAttribute(_reader))
+						if(!_validator.IsValidXmlGroupAttribute(_reader))
 						{
 							throw( new Exception("XML MenuGroup Attribute Error: Line " + _reader.LineNumber.ToString() + ", Position " + _reader.LinePosition.ToString() + ", Attribute Name: " + _reader.Name));
 						}
@@ -197,7 +197,7 @@ namespace EvvaLix.ASPMenu
 						htAttributes = GetAttributes();
 						AttributeApplier.Instance.SetupMenuGroup(ref _menuGroup, ref htAttributes);
 						
-						if((object)_ctlAspMenu.RootGroup != (object)_menuGroup)
+						if(_ctlAspMenu.RootGroup != _menuGroup)
 						{
 							_menuItem.ChildGroup = _menuGroup;
 							_menuGroup.ParentItem = _menuItem;
@@ -225,7 +225,7 @@ namespace EvvaLix.ASPMenu
 						_menuGroup.Items.Add(_menuItem);
 						_menuItem.ParentGroup = _menuGroup;
 
-						if(!_resolver.IsValidXmlItemAttribute(_reader))
+						if(!_validator.IsValidXmlItemAttribute(_reader))
 						{
 							throw( new Exception("XML MenuItem Attribute Error: Line " + _reader.LineNumber.ToString() + ", Position " + _reader.LinePosition.ToString() + ", Attribute Name: " + _reader.Name));
 						}
