@@ -107,7 +107,7 @@ namespace EvvaLix.ASPMenu{
 		///<summary>
 		/// Name of session variable holding user groups
 		///</summary>
-		private string usernameValue = "ASPMenuUser";
+		private string sessionNameValue = "ASPMenuUser";
 		///<summary>
 		/// Is access control list enabled?
 		///</summary>
@@ -287,10 +287,10 @@ namespace EvvaLix.ASPMenu{
 		
 			if(EnableAccessControlList == true)
 			{
-				if(Page.Session[usernameValue]!=null)
+				if(Page.Session[sessionNameValue]!=null)
 				{
 					//split the username on the semicolon
-					string [] User = Page.Session[usernameValue].ToString().Split(new Char [] { ';' });
+					string [] User = Page.Session[sessionNameValue].ToString().Split(new Char [] { ';' });
 					//test to see if any of the user codes are in control's user list 
 					foreach(string usr in User)
 					{
@@ -322,10 +322,10 @@ namespace EvvaLix.ASPMenu{
 			if(EnableAccessControlList == true)
 			{
 				// Get  user code
-				if( Page.Session[usernameValue] != null )
+				if( Page.Session[sessionNameValue] != null )
 				{
 					//Split the username on ; and see if any of them match the list
-					string [] usrarray = Page.Session[usernameValue].ToString().Split(new Char [] { ';' });
+					string [] usrarray = Page.Session[sessionNameValue].ToString().Split(new Char [] { ';' });
 
 					foreach(string usr in usrarray)
 					{
@@ -795,11 +795,11 @@ namespace EvvaLix.ASPMenu{
 		{
 			get
 			{
-				return usernameValue;
+				return sessionNameValue;
 			}
 			set
 			{
-				usernameValue = value;
+				sessionNameValue = value;
 			}
 		}
 		///<summary>
