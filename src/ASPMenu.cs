@@ -612,12 +612,13 @@ namespace EvvaLix.ASPMenu{
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{	
 			// Read the xml file name from the posted hidden field
-			if((postCollection[ this.UniqueID + ":" + "xmlfile"] != null) )
+			string fieldName = this.UniqueID + ":" + "xmlfile";
+			if((postCollection[fieldName] != null) )
 			{
 				
-				xmlfileValue = postCollection[this.UniqueID + ":" + "xmlfile"];
+				xmlfileValue = postCollection[fieldName];
 				// Only the file name that was rendered into the hidden field is taken back
-				Page.ClientScript.ValidateEvent(this.UniqueID + ":" + "xmlfile", xmlfileValue);
+				Page.ClientScript.ValidateEvent(fieldName, xmlfileValue);
 				
 				if(Page.IsPostBack)
 				{

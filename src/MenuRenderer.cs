@@ -101,6 +101,7 @@ namespace EvvaLix.ASPMenu
 		{			
 			bool isHighlighted = (control.HighlightClickedItem && menuItem.Highlight);
 			string itemOverCss = (isHighlighted) ? control.HighlightedItemCss : menuItem.ItemOverCss;
+			string statusBarTip = HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip);
 
 			if (isRootItem)
 			{
@@ -111,7 +112,7 @@ namespace EvvaLix.ASPMenu
 									Convert.ToInt32(control.Orientation), 
 									control.ExpandDelayTime,  
 									itemOverCss, 
-									HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip),
+									statusBarTip,
 									control.OffsetX,
 									control.OffsetY
 				};	
@@ -127,7 +128,7 @@ namespace EvvaLix.ASPMenu
 									Convert.ToInt32(control.Orientation), 
 									control.ExpandDelayTime,  
 									itemOverCss, 
-									HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip),
+									statusBarTip,
 									control.OffsetX,
 									control.OffsetY
 								};
@@ -142,7 +143,7 @@ namespace EvvaLix.ASPMenu
 					Convert.ToInt32(control.Orientation), 
 					control.ExpandDelayTime, 
 					menuItem.ItemOverCss, 
-					HttpUtility.JavaScriptStringEncode(menuItem.StatusBarTip),
+					statusBarTip,
 					control.OffsetX,
 					control.OffsetY
 					)
